@@ -89,7 +89,7 @@ public class AdsManager : MonoBehaviour
     private void Start()
     {
         #region Check possibility to show Banner and Interstitial ads by start
-        if (Instance != null && VersionControl.Version == VersionControl.VersionEnum.FULL)
+        if (Instance != null && VersionControl.Version == VersionControl.eVersion.F2P)
         {
             // The banner is requested only if the stored disable end time is under 10 seconds
             // ahead. With no key stored the end time is Now, so the difference is about zero and
@@ -121,6 +121,7 @@ public class AdsManager : MonoBehaviour
 
         Advertisement.Initialize(gameId);
         AppLovin.InitializeSdk();
+        AppLovin.SetUnityAdListener(gameObject.name);
         AppLovin.PreloadInterstitial();
         AppLovin.LoadRewardedInterstitial();
         #endregion
@@ -301,7 +302,7 @@ public class AdsManager : MonoBehaviour
             return;
         }
 
-        if (VersionControl.Version != VersionControl.VersionEnum.FULL)
+        if (VersionControl.Version != VersionControl.eVersion.F2P)
         {
             return;
         }
@@ -420,6 +421,7 @@ public class AdsManager : MonoBehaviour
         string adMobBannerId = AdMobBannerIdANDROID;
 
         bannerView = new BannerView(adMobBannerId, AdSize.SmartBanner, AdPosition.Bottom);
+        bannerView.OnAdFailedToLoad += HandleOnAdFailedToLoad;
 
         // Load a banner ad
         bannerView.LoadAd(createAdRequest());

@@ -19,6 +19,7 @@ public class FBAnalyticsManager : MonoBehaviour
     private void Awake()
     {
         Link = this;
+        FB.Init();
     }
 
     // Use this for initialization

@@ -36,7 +36,7 @@ public class MenuInterfaceController : MonoBehaviour {
     // Установка имени
     public void inputSetName()
     {
-        for (int i = 0; i < inptInputName.text.Length; i++)
+        for (int i = inptInputName.text.Length - 1; i >= 0; i--)
             if ((inptInputName.text[i] >= 'А' && inptInputName.text[i] <= 'Я') || (inptInputName.text[i] >= 'а' && inptInputName.text[i] <= 'я'))
                 GameLogic.LinkOnObj.txtPlayerNickNameField.text = inptInputName.text.Remove(i, 1);
         PlayerPrefs.SetString("Data_Name", inptInputName.text);
