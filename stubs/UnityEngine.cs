@@ -451,7 +451,7 @@ namespace UnityEngine
             if (o is GameObject go)
             {
                 foreach (Component c in go.components) Remove(c);
-                foreach (GameObject child in objects.Where(x => x.transform.parent == go.transform).ToList()) Remove(child);
+                foreach (GameObject child in objects.Where(x => ReferenceEquals(x.transform.parent, go.transform)).ToList()) Remove(child);
                 objects.Remove(go);
             }
             else if (o is Component c)
