@@ -25,10 +25,11 @@ public abstract class SceneTest : IDisposable
     protected static ShopController Shop { get { return GameLogic.LinkOnObj.shopController; } }
     protected static PlayerController Player { get { return GameLogic.LinkOnObj.plController; } }
 
-    // Saves, quits and starts again; setup runs between Awake and the first frame.
+    // Saves, quits and starts again (what was printed is dropped); setup runs between Awake and the first frame.
     protected void Restart(Action setup = null)
     {
         PlayerPrefs.Save();
+        Printed();
         Scene.Load(prefs);
         if (setup != null) setup();
         Engine.Frame();
