@@ -77,6 +77,9 @@ public class GameLogic : MonoBehaviour
         // После смерти зон нет, и некому поднять флаг respawn
         SpawnerDeadZone.Link.ResetTimer();
         SpawnerDeadZone.Link.respawn = true;
+        // Ускорение готово, даже если прошлый раунд кончился во время перезарядки
+        InterfController.btnTempSpeed.interactable = true;
+        plController.objTmpSpeedAvailable.fillAmount = 1.0f;
     }
 
     // Съеденная еда появляется в другом месте поля
@@ -106,10 +109,12 @@ public class GameLogic : MonoBehaviour
         else plController.pImprSpeed = value;
     }
 
-    // Уровень: 1 + все улучшения (до 52 при 17 на каждое)
+    // Уровень: 1 + все улучшения (до 52 при 17 на каждое); лучший уровень открывает монстров
     public void countedPlayerLevel()
     {
         plController.plLevel = 1 + plController.pImprDamage + plController.pImprHealth + plController.pImprSpeed;
+        if (plController.plLevel > PlayerPrefs.GetInt("level"))
+            PlayerPrefs.SetInt("level", plController.plLevel);
     }
 
     public int getPlayerLevel() { return plController.plLevel; }
@@ -172,7 +177,7 @@ public class GameLogic : MonoBehaviour
     // Прогресс новичка: первый монстр без улучшений и ДНК
     public void removePlayerData()
     {
-        foreach (string key in new string[] { "Data_Exp", "lastMonster", "level", "level1", "level2", "level3" })
+        foreach (string key in new string[] { "Data_Exp", "lastMonster", "level1", "level2", "level3" })
             PlayerPrefs.DeleteKey(key);
         foreach (string suffix in new string[] { "", "2", "3" })
         {
@@ -180,6 +185,8 @@ public class GameLogic : MonoBehaviour
             PlayerPrefs.DeleteKey("Impro_Health" + suffix);
             PlayerPrefs.DeleteKey("Impro_Speed" + suffix);
         }
+        // Лучший уровень новичка: монстры снова закрыты
+        PlayerPrefs.SetInt("level", 1);
         PlayerPrefs.Save();
         MonstersManager.Link.currentMonster = 0;
         SkinController.ChangeSkin(0);

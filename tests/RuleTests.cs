@@ -199,6 +199,11 @@ public class RuleTests : SceneTest
         Assert.False(Logic.InterfController.btnTempSpeed.interactable);
         Do("wait 4");
         Assert.True(Logic.InterfController.btnTempSpeed.interactable);
+        Do("boost");
+        Player.OnPlayerDeath();
+        Do("again");
+        Assert.True(Logic.InterfController.btnTempSpeed.interactable);
+        Assert.Equal(1f, Player.objTmpSpeedAvailable.fillAmount);
     }
 
     [Fact]
