@@ -424,7 +424,8 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            List<Collider2D> live = colliders.Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToList();
+            // Unity's physics step runs before Update, so what is destroyed in this frame meets nothing.
+            List<Collider2D> live = colliders.Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy && !Dying(c.transform)).ToList();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
@@ -439,6 +440,8 @@ namespace UnityEngine
                 }
             touching = now;
         }
+
+        static bool Dying(Transform t) { return t != null && (pendingDestroy.Contains(t.gameObject) || Dying(t.parent)); }
 
         static void Notify(string message, Collider2D a, Collider2D b)
         {
