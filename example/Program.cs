@@ -68,8 +68,9 @@ public static class Program
                 CnControls.CnInputManager.SetAxis("Vertical", Number(c[2]));
                 break;
             case "wait": for (int i = (int)Math.Round(Number(arg) / 0.02f); i > 0; i--) Engine.Frame(); break;
-            case "boost": logic.plController.useTempSpeed(); break;
-            case "double": AdsManager.Instance.ShowRewardedVideo(GameManager.Link.DoubleDNAperRaund); break;
+            // A button that is not interactable takes no press.
+            case "boost": if (logic.InterfController.btnTempSpeed.interactable) logic.plController.useTempSpeed(); break;
+            case "double": if (GameManager.Link.btnDoubleDNA.interactable) AdsManager.Instance.ShowRewardedVideo(GameManager.Link.DoubleDNAperRaund); break;
             case "menu":
                 fb.SendAnalitycClickDontTryAgain();
                 fb.SendAnalyticRoundTime("RoundTimeToMenu");
@@ -109,6 +110,14 @@ public static class Program
         return true;
     }
 
+    // What the player hears, read from the two audio sources.
+    static string Sound(bool lastSound)
+    {
+        AudioSource music = SoundManager.LinkOnObj.sourceBackground, sound = SoundManager.LinkOnObj.sourceSound;
+        return "music: " + music.clip.name + (music.mute ? " (muted)" : "")
+            + "  sounds: " + (sound.mute ? "muted" : "on") + (lastSound && sound.isPlaying ? ", last " + sound.clip.name : "");
+    }
+
     // What the player sees: the screen that is up and its texts.
     public static void Show()
     {
@@ -125,7 +134,7 @@ public static class Program
                 + "  speed " + shop.txtImproSpeed.text + " (cost " + shop.getCostImpro(GameLogic.IMPROVE_SPEED) + ")");
             Console.WriteLine("  monster " + (monsters.currentMonster + 1) + " of 3" + (locked ? " [locked]" : "")
                 + "  skin: " + logic.menuMonsterController.sprBody.sprite.name + ", " + logic.menuMonsterController.sprDamageLeft.sprite.name
-                + "  name: \"" + logic.txtPlayerNickNameField.text + "\"  sound: " + (PlayerPrefs.GetInt("Settings_Sound") == 1 ? "on" : "off")
+                + "  name: \"" + logic.txtPlayerNickNameField.text + "\"  " + Sound(false)
                 + (monsters.ButtonPlay.activeSelf ? "  [Play]" : ""));
             if (shop.subConfirmMenuBuy.activeSelf) Console.WriteLine("  confirm: " + shop.subConfirmText.text + " cost " + shop.subConfirmCost.text + " (accept / cancel)");
             if (Scene.noMoneyMenu.activeSelf) Console.WriteLine("  not enough DNA: the improvement costs " + GameManager.Link.txtNoMoneyCost.text + " (nomoney close)");
@@ -139,7 +148,8 @@ public static class Program
             string zones = zoneObjects.Length + (near == null ? "" : " (nearest " + near.tag + " at " + near.transform.position + ")");
             Console.WriteLine("[game] position " + pl.playerTransform.position + "  health " + logic.getPlayerHealth() + "/" + logic.getPlayerMaxHealth()
                 + "  DNA: " + shop.txtGameExp.text + "  zones: " + zones
-                + "  boost: " + (logic.InterfController.btnTempSpeed.interactable ? "ready" : "cooling " + pl.objTmpSpeedAvailable.fillAmount.ToString("F2", CultureInfo.InvariantCulture)));
+                + "  boost: " + (logic.InterfController.btnTempSpeed.interactable ? "ready" : "cooling " + pl.objTmpSpeedAvailable.fillAmount.ToString("F2", CultureInfo.InvariantCulture))
+                + "  " + Sound(true));
         }
         else
         {

@@ -26,7 +26,9 @@ public class JobTests : SceneTest
     [Fact]
     public void ArrowsCycleMonstersLockedByBestLevel()
     {
-        Saved(("Impro_Damage", 8), ("Impro_Health", 8), ("Impro_Speed", 8));
+        Saved(("Data_Exp", 1000), ("Impro_Damage", 8), ("Impro_Health", 8), ("Impro_Speed", 7));
+        Do("buy speed");
+        Do("accept");
         Do("right");
         Assert.False(MonstersManager.Link.LockSecondMonster.activeSelf);
         Assert.True(MonstersManager.Link.ButtonPlay.activeSelf);
@@ -79,19 +81,18 @@ public class JobTests : SceneTest
     [Fact]
     public void SoundButtonMutesBothSourcesAcrossStarts()
     {
-        SoundManager sound = SoundManager.LinkOnObj;
-        Assert.True(sound.sourceBackground.mute && sound.sourceSound.mute);
-        Assert.Same(sound.audioBackMenu, sound.sourceBackground.clip);
+        Program.Show();
+        Assert.Contains("music: menu music (muted)  sounds: muted", Printed());
         Do("sound");
         Restart();
-        sound = SoundManager.LinkOnObj;
+        SoundManager sound = SoundManager.LinkOnObj;
         Assert.False(sound.sourceBackground.mute || sound.sourceSound.mute);
         Assert.Equal("sound on", MenuInterfaceController.Link.imgSoundSpr.sprite.name);
         Do("play");
-        Assert.Same(sound.audioBackGame, sound.sourceBackground.clip);
         FoodAt(1, 0);
         Engine.Frame();
-        Assert.Same(sound.audioEat, sound.sourceSound.clip);
+        Program.Show();
+        Assert.Contains("music: game music  sounds: on, last eat", Printed());
     }
 
     [Fact]
@@ -124,9 +125,10 @@ public class JobTests : SceneTest
     [Fact]
     public void DeathZonesWarnKillAndComeBack()
     {
+        foreach (GameObject menuZone in Zones("WarningZone")) menuZone.GetComponent<Collider2D>().radius = 100;
+        SpawnerDeadZone.Link.d = 1;
         Do("play");
-        DeadZoneController zone = Zones("WarningZone").First().GetComponent<DeadZoneController>();
-        Assert.True(Zones("WarningZone").Length >= 1);
+        DeadZoneController zone = Assert.Single(Zones("WarningZone")).GetComponent<DeadZoneController>();
         Do("wait 3");
         Assert.Equal("DeathZone", zone.tag);
         Assert.False(zone.GetComponent<Animator>().enabled);
@@ -161,7 +163,7 @@ public class JobTests : SceneTest
     [Fact]
     public void StartOverThroughRewardedVideo()
     {
-        Saved(("Data_Exp", 500), ("Impro_Speed", 4), ("level", 5));
+        Saved(("Data_Exp", 500), ("Impro_Speed", 4), ("level", 30));
         Do("newgame");
         Assert.True(MenuInterfaceController.Link.subMenuAgainGame.activeSelf);
         Do("newgame cancel");
@@ -172,6 +174,9 @@ public class JobTests : SceneTest
         Assert.False(MenuInterfaceController.Link.subMenuAgainGame.activeSelf);
         Assert.Equal("0", Shop.txtPlayerExp.text);
         Assert.Equal("Level: 1", Shop.txtPlayerLevel.text);
+        Do("right");
+        Assert.True(MonstersManager.Link.LockSecondMonster.activeSelf);
+        Do("left");
         Restart();
         Assert.Equal("1", Shop.txtImproSpeed.text);
     }
@@ -186,8 +191,9 @@ public class JobTests : SceneTest
         Do("double");
         Assert.Equal(20, Logic.getPlayerExp());
         Assert.False(GameManager.Link.btnDoubleDNA.interactable);
+        Printed();
         Do("double");
-        Assert.Equal(20, PlayerPrefs.GetInt("Data_Exp"));
+        Assert.DoesNotContain("shown", Printed());
     }
 
     [Fact]
