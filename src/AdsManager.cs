@@ -117,7 +117,7 @@ public class AdsManager : MonoBehaviour
 
         #region Initialize Unity Ads and AppLovin
         var gameId = string.Empty;
-        gameId = UnityAdsIdANDROID;
+        gameId = Application.platform == RuntimePlatform.IPhonePlayer ? UnityAdsIdIOS : UnityAdsIdANDROID;
 
         Advertisement.Initialize(gameId);
         AppLovin.InitializeSdk();
@@ -229,10 +229,12 @@ public class AdsManager : MonoBehaviour
 
     #region Interstitial methods
     /// <summary>
-    /// When no AdMob banner was created at start, an AppLovin banner is shown instead.
+    /// When no AdMob banner was created at start, an AppLovin banner is shown instead. The stored
+    /// disable end time is cleared, so the next start shows the banner too.
     /// </summary>
     private void SetEnableBanner()
     {
+        PlayerPrefs.DeleteKey(keyDisableTimeBanner);
         if (bannerView != null)
         {
             bannerView.Show();
@@ -245,6 +247,7 @@ public class AdsManager : MonoBehaviour
 
     private void SetEnableInterstitial()
     {
+        PlayerPrefs.DeleteKey(keyDisableTimeInter);
         showAds = true;
     }
     private void SetDisableBanner(System.TimeSpan customPeriod = new System.TimeSpan())
@@ -265,21 +268,28 @@ public class AdsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The date is stored as text in the current culture's format, and LoadTimeDisableAds parses it
-    /// back with the same culture.
+    /// The date is stored as text in the round-trip format, which reads the same in every culture.
     /// </summary>
     private void SaveTimeDisableAds(string key, System.DateTime endTime)
     {
-        PlayerPrefs.SetString(key, endTime.ToString());
+        PlayerPrefs.SetString(key, endTime.ToString("o"));
         PlayerPrefs.Save();
     }
 
     /// <summary>
-    /// A missing key yields Now, which callers read as "not disabled".
+    /// A missing key yields Now, which callers read as "not disabled". A date that an earlier
+    /// version stored in the device's culture is read in that culture; one that reads in neither
+    /// form counts as missing.
     /// </summary>
     private System.DateTime LoadTimeDisableAds(string key)
     {
-        return System.DateTime.Parse(PlayerPrefs.GetString(key, System.DateTime.Now.ToString()));
+        string saved = PlayerPrefs.GetString(key, System.DateTime.Now.ToString("o"));
+        System.DateTime endTime;
+        if (System.DateTime.TryParseExact(saved, "o", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind, out endTime) || System.DateTime.TryParse(saved, out endTime))
+        {
+            return endTime;
+        }
+        return System.DateTime.Now;
     }
     #endregion
 
@@ -330,6 +340,7 @@ public class AdsManager : MonoBehaviour
             }
             else
             {
+                interstitial.Destroy();
                 RequestAdmobInter();
             }
         }
@@ -367,8 +378,8 @@ public class AdsManager : MonoBehaviour
 
     /// <summary>
     /// The callback is stored and run from Update once a reward is reported. AdMob is tried first,
-    /// then the Unity Ads "rewardedVideo" placement. If neither is ready nothing is shown, but the
-    /// callback stays stored.
+    /// and a new AdMob video is loaded straight after its show; then the Unity Ads "rewardedVideo"
+    /// placement. If neither is ready nothing is shown, but the callback stays stored.
     /// </summary>
     public void ShowRewardedVideo(RewardedVideoDelegate complete)
     {
@@ -382,10 +393,10 @@ public class AdsManager : MonoBehaviour
         if (rewardBasedVideo.IsLoaded())
         {
             rewardBasedVideo.Show();
-            // After an AdMob show the delegate holds complete twice, so it is invoked twice.
-            rewarededVideoComplete += complete;
+            rewardBasedVideo.LoadAd(createAdRequest(), Application.platform == RuntimePlatform.IPhonePlayer ? AdMobRewardedIdIOS : AdMobRewardedIdANDROID);
+            rewarededVideoComplete = complete;
         }
-        else if (Advertisement.IsReady())
+        else if (Advertisement.IsReady("rewardedVideo"))
         {
             ShowOptions opt = new ShowOptions();
             opt.resultCallback = UnityAdsRewardedComplete;
@@ -418,7 +429,7 @@ public class AdsManager : MonoBehaviour
     #region Ad Requests
     private void RequestAdMobBanner()
     {
-        string adMobBannerId = AdMobBannerIdANDROID;
+        string adMobBannerId = Application.platform == RuntimePlatform.IPhonePlayer ? AdMobBannerIdIOS : AdMobBannerIdANDROID;
 
         bannerView = new BannerView(adMobBannerId, AdSize.SmartBanner, AdPosition.Bottom);
         bannerView.OnAdFailedToLoad += HandleOnAdFailedToLoad;
@@ -429,7 +440,7 @@ public class AdsManager : MonoBehaviour
 
     private void RequestUnityAdsBanner()
     {
-        string unityAdsBannerId = UnityAdsIdANDROID;
+        string unityAdsBannerId = Application.platform == RuntimePlatform.IPhonePlayer ? UnityAdsIdIOS : UnityAdsIdANDROID;
 
         bannerView = new BannerView(unityAdsBannerId, AdSize.SmartBanner, AdPosition.Bottom);
 
@@ -439,7 +450,7 @@ public class AdsManager : MonoBehaviour
 
     private void RequestAdmobInter()
     {
-        string adMobInterstitialId = AdMobInterstitialIdANDROID;
+        string adMobInterstitialId = Application.platform == RuntimePlatform.IPhonePlayer ? AdMobInterstitialIdIOS : AdMobInterstitialIdANDROID;
 
         // Initialize an InterstitialAd.
         interstitial = new InterstitialAd(adMobInterstitialId);
@@ -456,7 +467,7 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     private void RequestRewardedVideo()
     {
-        string adMobRewardedVideoId = AdMobRewardedIdANDROID;
+        string adMobRewardedVideoId = Application.platform == RuntimePlatform.IPhonePlayer ? AdMobRewardedIdIOS : AdMobRewardedIdANDROID;
 
         // Create an empty ad request.
         var request = new AdRequest.Builder().Build();
@@ -497,7 +508,7 @@ public class AdsManager : MonoBehaviour
             return true;
         }
 
-        if (Advertisement.IsReady())
+        if (Advertisement.IsReady("rewardedVideo"))
         {
             return true;
         }
@@ -567,7 +578,7 @@ public class AdsManager : MonoBehaviour
 
     #region Admob Ads
     /// <summary>
-    /// With exitAds set, closing the advert quits the application.
+    /// With exitAds set, closing the advert quits the application. The closed advert is destroyed.
     /// </summary>
     public void HandleInterstitialClosed(object sender, System.EventArgs args)
     {
@@ -575,6 +586,7 @@ public class AdsManager : MonoBehaviour
         {
             Application.Quit();
         }
+        ((InterstitialAd)sender).Destroy();
     }
     #endregion
 

@@ -62,6 +62,9 @@ namespace GoogleMobileAds.Api
             Console.WriteLine("[AdMob] interstitial shown");
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
+
+        // Releases the advert: it can no longer be shown and raises no events.
+        public void Destroy() { loaded = false; OnAdClosed = null; }
     }
 
     public class RewardBasedVideoAd

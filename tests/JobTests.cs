@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using IAP;
 using UnityEngine;
@@ -202,8 +203,11 @@ public class JobTests : SceneTest
         Assert.Contains("[AdMob] banner shown", Printed());
         AdsManager.Instance.ShowInterstitial();
         Assert.Contains("[AdMob] interstitial shown", Printed());
+        CultureInfo device = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
         AdsManager.Instance.DisableAds(AdsManager.AdType.ALL, AdsManager.PeriodType.Week);
-        Restart();
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+        try { Restart(); } finally { CultureInfo.CurrentCulture = device; }
         Assert.DoesNotContain("banner shown", Printed());
         AdsManager.Instance.ShowInterstitial();
         Assert.DoesNotContain("interstitial", Printed());
@@ -212,6 +216,21 @@ public class JobTests : SceneTest
         AdsManager.Instance.ShowInterstitial();
         Assert.Contains("[AppLovin] banner shown\n[AdMob] interstitial shown", Printed());
         Assert.True(AdsManager.Instance.isRewardedAdsLoading());
+        Restart();
+        AdsManager.Instance.ShowInterstitial();
+        Assert.Contains("[AdMob] banner shown\n[AdMob] interstitial shown", Printed());
+        int rewards = 0;
+        for (int i = 0; i < 2; i++)
+        {
+            AdsManager.Instance.ShowRewardedVideo(() => rewards++);
+            Engine.Frame();
+        }
+        Assert.Equal(2, rewards);
+        Assert.Equal(2, Printed().Split("[AdMob] rewarded video shown").Length - 1);
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        try { Restart(() => (AdsManager.Instance.AdMobBannerIdIOS, AdsManager.Instance.AdMobBannerIdANDROID) = ("ios-banner", "")); } finally { Application.platform = RuntimePlatform.Android; }
+        Assert.Contains("[AdMob] banner shown", Printed());
+        Assert.False(AdsManager.Instance.isRewardedAdsLoading());
     }
 
     [Fact]
