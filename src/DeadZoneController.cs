@@ -27,6 +27,11 @@ public class DeadZoneController : MonoBehaviour {
 		
 	}
 
+    void OnDestroy()
+    {
+        RemoteSettings.Updated -= HandleRemoteSettings;
+    }
+
     private void OnTriggerEnter2D(Collider2D trigger)
     {
         if (trigger.tag == "WarningZone")

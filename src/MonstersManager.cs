@@ -47,6 +47,11 @@ public class MonstersManager : MonoBehaviour
         SetActiveMonster();
     }
 
+    private void OnDestroy()
+    {
+        RemoteSettings.Updated -= GetValuesFromRemote;
+    }
+
     // Update is called once per frame
     void Update()
     {
@@ -256,6 +261,7 @@ public class MonstersManager : MonoBehaviour
         startParam1 = RemoteSettings.GetString("StartParameters1");
         startParam2 = RemoteSettings.GetString("StartParameters2");
         startParam3 = RemoteSettings.GetString("StartParameters3");
+        SetImproCoefs();
     }
 
     void SetImproCoefs()
@@ -280,11 +286,16 @@ public class MonstersManager : MonoBehaviour
         }
     }
 
+    // Settings not fetched yet (empty strings) leave the values as they are.
     void SetValuesToAll_Variable()
     {
-        All_Variables.improDamageCoef = float.Parse(arrImproCoefs[0]);
-        All_Variables.improHealthCoef = float.Parse((arrImproCoefs[1]));
-        All_Variables.improSpeedCoef = float.Parse((arrImproCoefs[2]));
+        if (arrImproCoefs.Length < 3 || arrStartParam.Length < 3)
+        {
+            return;
+        }
+        All_Variables.improDamageCoef = float.Parse(arrImproCoefs[0], System.Globalization.CultureInfo.InvariantCulture);
+        All_Variables.improHealthCoef = float.Parse((arrImproCoefs[1]), System.Globalization.CultureInfo.InvariantCulture);
+        All_Variables.improSpeedCoef = float.Parse((arrImproCoefs[2]), System.Globalization.CultureInfo.InvariantCulture);
         All_Variables.standartPlayerDamage = int.Parse(arrStartParam[0]);
         All_Variables.standartMaxHp = int.Parse(arrStartParam[1]);
         All_Variables.standartSpeed = int.Parse(arrStartParam[2]);

@@ -57,6 +57,11 @@ public class ShopController : MonoBehaviour {
         updateInterfaceElement();
     }
 
+    void OnDestroy()
+    {
+        RemoteSettings.Updated -= GetImproGrowsFromRemote;
+    }
+
     // Метод обновления интерфейса магазина
     public void updateInterfaceElement()
     {

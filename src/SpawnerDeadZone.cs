@@ -35,6 +35,11 @@ public class SpawnerDeadZone : MonoBehaviour
         RemoteSettings.Updated += new RemoteSettings.UpdatedEventHandler(HandleRemoteSettings);
     }
 
+    void OnDestroy()
+    {
+        RemoteSettings.Updated -= HandleRemoteSettings;
+    }
+
     void Update()
     {
         timer += Time.deltaTime;
@@ -65,7 +70,7 @@ public class SpawnerDeadZone : MonoBehaviour
             do
             {
                 // Retries until CheckRespawnPlayer accepts the point.
-                vector_position = new Vector3(Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.heightWorldField / 2)), Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.heightWorldField / 2)), 0.1f);
+                vector_position = new Vector3(Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.widthWorldField / 2)), Random.Range(-(float)(All_Variables.heightWorldField / 2), (float)(All_Variables.heightWorldField / 2)), 0.1f);
             } while (!CheckRespawnPlayer(vector_position));
             Quaternion obj_quat = Quaternion.Euler(0, 0, 0);
             GameObject eat = Instantiate(deadZone, vector_position, obj_quat);
@@ -86,7 +91,7 @@ public class SpawnerDeadZone : MonoBehaviour
 
     private void SpawnOneZone()
     {
-        Vector3 vector_position = new Vector3(Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.heightWorldField / 2)), Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.heightWorldField / 2)), 0.1f);
+        Vector3 vector_position = new Vector3(Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.widthWorldField / 2)), Random.Range(-(float)(All_Variables.heightWorldField / 2), (float)(All_Variables.heightWorldField / 2)), 0.1f);
         Quaternion obj_quat = Quaternion.Euler(0, 0, 0);
         GameObject zone = Instantiate(deadZone, vector_position, obj_quat);
         zone.transform.SetParent(parentTransform);
@@ -95,14 +100,18 @@ public class SpawnerDeadZone : MonoBehaviour
     void HandleRemoteSettings()
     {
         string s = string.Empty;
-        // Expects four comma-separated numbers, parsed in the device's current culture. Fewer than
-        // four entries throws.
+        // Expects four comma-separated numbers with a decimal point. With fewer entries (settings
+        // not fetched yet) the formula and the limit keep their values.
         s = RemoteSettings.GetString("DeathZonesFormulaCoefficients");
         string[] parsedValues = s.Split(',');
-        a = float.Parse(parsedValues[0]);
-        b = float.Parse(parsedValues[1]);
-        c = float.Parse(parsedValues[2]);
-        d = float.Parse(parsedValues[3]);
+        if (parsedValues.Length < 4)
+        {
+            return;
+        }
+        a = float.Parse(parsedValues[0], System.Globalization.CultureInfo.InvariantCulture);
+        b = float.Parse(parsedValues[1], System.Globalization.CultureInfo.InvariantCulture);
+        c = float.Parse(parsedValues[2], System.Globalization.CultureInfo.InvariantCulture);
+        d = float.Parse(parsedValues[3], System.Globalization.CultureInfo.InvariantCulture);
         limitOfZones = RemoteSettings.GetInt("limitOfZones");
     }
 

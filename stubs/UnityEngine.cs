@@ -319,6 +319,8 @@ namespace UnityEngine
         public static int GetInt(string key) { int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v); return v; }
         public static float GetFloat(string key) { float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out float v); return v; }
         public static string GetString(string key) { return Get(key); }
+        // Fetches the settings anew (reads the file again) and raises Updated.
+        public static void ForceUpdate() { values = null; if (Updated != null) Updated(); }
         internal static void Reset() { values = null; Updated = null; }
     }
 
@@ -459,7 +461,7 @@ namespace UnityEngine
             }
             else if (o is Component c)
             {
-                if (c is MonoBehaviour mb) behaviours.Remove(mb);
+                if (c is MonoBehaviour mb) { if (mb.awoken && !mb.destroyed) mb.Send("OnDestroy"); behaviours.Remove(mb); }
                 if (c is Collider2D col) colliders.Remove(col);
             }
             o.destroyed = true;

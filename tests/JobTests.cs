@@ -288,7 +288,7 @@ public class JobTests : SceneTest
             "improCoefficients1=0.5,0.25,0.2", "StartParameters1=3,40,20", "improGrowFirstMonster=10" });
         RemoteSettings.path = file;
         try { Restart(); }
-        finally { RemoteSettings.path = shipped; System.IO.File.Delete(file); }
+        finally { RemoteSettings.path = shipped; }
         Assert.Equal((7f, 9), (SpawnerDeadZone.Link.d, SpawnerDeadZone.Link.limitOfZones));
         Assert.Equal((0.5f, 0.25f, 0.2f), (All_Variables.improDamageCoef, All_Variables.improHealthCoef, All_Variables.improSpeedCoef));
         Assert.Equal((3, 40, 20), (All_Variables.standartPlayerDamage, All_Variables.standartMaxHp, All_Variables.standartSpeed));
@@ -298,6 +298,17 @@ public class JobTests : SceneTest
         Assert.Equal(40, Logic.getPlayerMaxHealth());
         Assert.Equal(1.5f, Zones("WarningZone").First().GetComponent<DeadZoneController>().timeWarningZone);
         Assert.Equal(7, SpawnerDeadZone.Link.amount);
+        // Before the settings are fetched the start goes on; once fetched they apply, read alike in every culture.
+        System.IO.File.WriteAllText(file, "");
+        RemoteSettings.path = file;
+        try { Restart(); }
+        finally { RemoteSettings.path = shipped; System.IO.File.Delete(file); }
+        Do("right");
+        CultureInfo device = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { RemoteSettings.ForceUpdate(); } finally { CultureInfo.CurrentCulture = device; }
+        Assert.Equal((0.12f, 120), (All_Variables.improDamageCoef, All_Variables.standartMaxHp));
+        Assert.Equal((0.05f, 3f, 20), (SpawnerDeadZone.Link.a, SpawnerDeadZone.Link.d, SpawnerDeadZone.Link.limitOfZones));
     }
 
     [Fact]
