@@ -77,9 +77,6 @@ public class GameLogic : MonoBehaviour
         // После смерти зон нет, и некому поднять флаг respawn
         SpawnerDeadZone.Link.ResetTimer();
         SpawnerDeadZone.Link.respawn = true;
-        // Ускорение готово, даже если прошлый раунд кончился во время перезарядки
-        InterfController.btnTempSpeed.interactable = true;
-        plController.objTmpSpeedAvailable.fillAmount = 1.0f;
     }
 
     // Съеденная еда появляется в другом месте поля

@@ -142,7 +142,10 @@ public class PlayerController : MonoBehaviour
         GameLogic.LinkOnObj.setGameStatus(GameLogic.INTERFACE_END_GAME);
         AnimController.LinkOnObj.playerMoveAnimation(false);
 
-        TempSpeedCoolDown = 0.0f;
+        // Below zero, so the next round's first frame re-enables the boost button; a running boost
+        // ends with the round.
+        TempSpeedCoolDown = -1.0f;
+        TempSpeedCoef = 1f;
         // Resets the heading so the next round starts facing up.
         oldAngleRoatate = 90f;
 

@@ -204,6 +204,7 @@ public class RuleTests : SceneTest
         Do("again");
         Assert.True(Logic.InterfController.btnTempSpeed.interactable);
         Assert.Equal(1f, Player.objTmpSpeedAvailable.fillAmount);
+        Assert.Equal(0.1f, Player.playerTransform.position.x, 3);
     }
 
     [Fact]
