@@ -117,7 +117,7 @@ public class AdsManager : MonoBehaviour
 
         #region Initialize Unity Ads and AppLovin
         var gameId = string.Empty;
-        gameId = Application.platform == RuntimePlatform.IPhonePlayer ? UnityAdsIdIOS : UnityAdsIdANDROID;
+        gameId = PlatformId(UnityAdsIdANDROID, UnityAdsIdIOS);
 
         Advertisement.Initialize(gameId);
         AppLovin.InitializeSdk();
@@ -393,7 +393,7 @@ public class AdsManager : MonoBehaviour
         if (rewardBasedVideo.IsLoaded())
         {
             rewardBasedVideo.Show();
-            rewardBasedVideo.LoadAd(createAdRequest(), Application.platform == RuntimePlatform.IPhonePlayer ? AdMobRewardedIdIOS : AdMobRewardedIdANDROID);
+            rewardBasedVideo.LoadAd(createAdRequest(), PlatformId(AdMobRewardedIdANDROID, AdMobRewardedIdIOS));
             rewarededVideoComplete = complete;
         }
         else if (Advertisement.IsReady("rewardedVideo"))
@@ -429,7 +429,7 @@ public class AdsManager : MonoBehaviour
     #region Ad Requests
     private void RequestAdMobBanner()
     {
-        string adMobBannerId = Application.platform == RuntimePlatform.IPhonePlayer ? AdMobBannerIdIOS : AdMobBannerIdANDROID;
+        string adMobBannerId = PlatformId(AdMobBannerIdANDROID, AdMobBannerIdIOS);
 
         bannerView = new BannerView(adMobBannerId, AdSize.SmartBanner, AdPosition.Bottom);
         bannerView.OnAdFailedToLoad += HandleOnAdFailedToLoad;
@@ -440,7 +440,7 @@ public class AdsManager : MonoBehaviour
 
     private void RequestUnityAdsBanner()
     {
-        string unityAdsBannerId = Application.platform == RuntimePlatform.IPhonePlayer ? UnityAdsIdIOS : UnityAdsIdANDROID;
+        string unityAdsBannerId = PlatformId(UnityAdsIdANDROID, UnityAdsIdIOS);
 
         bannerView = new BannerView(unityAdsBannerId, AdSize.SmartBanner, AdPosition.Bottom);
 
@@ -450,7 +450,7 @@ public class AdsManager : MonoBehaviour
 
     private void RequestAdmobInter()
     {
-        string adMobInterstitialId = Application.platform == RuntimePlatform.IPhonePlayer ? AdMobInterstitialIdIOS : AdMobInterstitialIdANDROID;
+        string adMobInterstitialId = PlatformId(AdMobInterstitialIdANDROID, AdMobInterstitialIdIOS);
 
         // Initialize an InterstitialAd.
         interstitial = new InterstitialAd(adMobInterstitialId);
@@ -467,7 +467,7 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     private void RequestRewardedVideo()
     {
-        string adMobRewardedVideoId = Application.platform == RuntimePlatform.IPhonePlayer ? AdMobRewardedIdIOS : AdMobRewardedIdANDROID;
+        string adMobRewardedVideoId = PlatformId(AdMobRewardedIdANDROID, AdMobRewardedIdIOS);
 
         // Create an empty ad request.
         var request = new AdRequest.Builder().Build();
@@ -482,6 +482,12 @@ public class AdsManager : MonoBehaviour
     private AdRequest createAdRequest()
     {
         return new AdRequest.Builder().Build();
+    }
+
+    // The iOS id on an iPhone, the Android id elsewhere.
+    private string PlatformId(string androidId, string iosId)
+    {
+        return Application.platform == RuntimePlatform.IPhonePlayer ? iosId : androidId;
     }
     #endregion
 

@@ -37,6 +37,7 @@ public class MonstersManager : MonoBehaviour
     void Start()
     {
         RemoteSettings.Updated += GetValuesFromRemote;
+        RemoteSettings.Updated += SetImproCoefs;
         GetValuesFromRemote();
 
         if (PlayerPrefs.HasKey("lastMonster"))
@@ -50,6 +51,7 @@ public class MonstersManager : MonoBehaviour
     private void OnDestroy()
     {
         RemoteSettings.Updated -= GetValuesFromRemote;
+        RemoteSettings.Updated -= SetImproCoefs;
     }
 
     // Update is called once per frame
@@ -261,7 +263,6 @@ public class MonstersManager : MonoBehaviour
         startParam1 = RemoteSettings.GetString("StartParameters1");
         startParam2 = RemoteSettings.GetString("StartParameters2");
         startParam3 = RemoteSettings.GetString("StartParameters3");
-        SetImproCoefs();
     }
 
     void SetImproCoefs()
