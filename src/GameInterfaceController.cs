@@ -7,7 +7,6 @@ public class GameInterfaceController : MonoBehaviour
     public RectTransform trsHPBarUnderPlayer;
     public Button btnTempSpeed;
 
-    public GameInterfaceController() {}
     public void updateHealthBar()
     {
         // Right edge moves left by the missing share of 100 units, so full health gives 0, half of
