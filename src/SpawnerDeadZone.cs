@@ -32,7 +32,7 @@ public class SpawnerDeadZone : MonoBehaviour
     void Start()
     {
         HandleRemoteSettings();
-        RemoteSettings.Updated += new RemoteSettings.UpdatedEventHandler(HandleRemoteSettings);
+        RemoteSettings.Updated += HandleRemoteSettings;
     }
 
     void OnDestroy()
@@ -72,10 +72,9 @@ public class SpawnerDeadZone : MonoBehaviour
                 // Retries until CheckRespawnPlayer accepts the point.
                 vector_position = new Vector3(Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.widthWorldField / 2)), Random.Range(-(float)(All_Variables.heightWorldField / 2), (float)(All_Variables.heightWorldField / 2)), 0.1f);
             } while (!CheckRespawnPlayer(vector_position));
-            Quaternion obj_quat = Quaternion.Euler(0, 0, 0);
-            GameObject eat = Instantiate(deadZone, vector_position, obj_quat);
-            eat.transform.SetParent(parentTransform);
-            zones.Add(eat);
+            GameObject zone = Instantiate(deadZone, vector_position, Quaternion.identity);
+            zone.transform.SetParent(parentTransform);
+            zones.Add(zone);
         }
     }
 
@@ -92,18 +91,15 @@ public class SpawnerDeadZone : MonoBehaviour
     private void SpawnOneZone()
     {
         Vector3 vector_position = new Vector3(Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.widthWorldField / 2)), Random.Range(-(float)(All_Variables.heightWorldField / 2), (float)(All_Variables.heightWorldField / 2)), 0.1f);
-        Quaternion obj_quat = Quaternion.Euler(0, 0, 0);
-        GameObject zone = Instantiate(deadZone, vector_position, obj_quat);
+        GameObject zone = Instantiate(deadZone, vector_position, Quaternion.identity);
         zone.transform.SetParent(parentTransform);
     }
 
     void HandleRemoteSettings()
     {
-        string s = string.Empty;
         // Expects four comma-separated numbers with a decimal point. With fewer entries (settings
         // not fetched yet) the formula and the limit keep their values.
-        s = RemoteSettings.GetString("DeathZonesFormulaCoefficients");
-        string[] parsedValues = s.Split(',');
+        string[] parsedValues = RemoteSettings.GetString("DeathZonesFormulaCoefficients").Split(',');
         if (parsedValues.Length < 4)
         {
             return;

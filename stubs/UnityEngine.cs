@@ -210,7 +210,7 @@ namespace UnityEngine
     public struct Quaternion
     {
         public float x, y, z;
-        public static Quaternion Euler(float x, float y, float z) { return new Quaternion { x = x, y = y, z = z }; }
+        public static Quaternion identity { get { return new Quaternion(); } }
     }
 
     public struct Color
