@@ -116,8 +116,7 @@ public class AdsManager : MonoBehaviour
         #endregion
 
         #region Initialize Unity Ads and AppLovin
-        var gameId = string.Empty;
-        gameId = PlatformId(UnityAdsIdANDROID, UnityAdsIdIOS);
+        var gameId = PlatformId(UnityAdsIdANDROID, UnityAdsIdIOS);
 
         Advertisement.Initialize(gameId);
         AppLovin.InitializeSdk();
@@ -130,9 +129,6 @@ public class AdsManager : MonoBehaviour
     #region Unity subscriptions
     private void HandleOnAdFailedToLoad(object sender, System.EventArgs args)
     {
-        var gameId = string.Empty;
-        gameId = UnityAdsIdANDROID;
-
         StartCoroutine(ShowBannerWhenReady());
     }
 
@@ -394,7 +390,6 @@ public class AdsManager : MonoBehaviour
         {
             rewardBasedVideo.Show();
             rewardBasedVideo.LoadAd(createAdRequest(), PlatformId(AdMobRewardedIdANDROID, AdMobRewardedIdIOS));
-            rewarededVideoComplete = complete;
         }
         else if (Advertisement.IsReady("rewardedVideo"))
         {
@@ -639,9 +634,9 @@ public class AdsManager : MonoBehaviour
 
         if (rewardedAdsIsWatched && rewarededVideoComplete != null)
         {
-            RewardedVideoDelegate rewarededVideoCompleteA = rewarededVideoComplete;
+            RewardedVideoDelegate complete = rewarededVideoComplete;
             rewarededVideoComplete = null;
-            rewarededVideoCompleteA();
+            complete();
         }
 
         rewardedAdsIsWatched = false;
