@@ -295,8 +295,8 @@ public class MonstersManager : MonoBehaviour
             return;
         }
         All_Variables.improDamageCoef = float.Parse(arrImproCoefs[0], System.Globalization.CultureInfo.InvariantCulture);
-        All_Variables.improHealthCoef = float.Parse((arrImproCoefs[1]), System.Globalization.CultureInfo.InvariantCulture);
-        All_Variables.improSpeedCoef = float.Parse((arrImproCoefs[2]), System.Globalization.CultureInfo.InvariantCulture);
+        All_Variables.improHealthCoef = float.Parse(arrImproCoefs[1], System.Globalization.CultureInfo.InvariantCulture);
+        All_Variables.improSpeedCoef = float.Parse(arrImproCoefs[2], System.Globalization.CultureInfo.InvariantCulture);
         All_Variables.standartPlayerDamage = int.Parse(arrStartParam[0]);
         All_Variables.standartMaxHp = int.Parse(arrStartParam[1]);
         All_Variables.standartSpeed = int.Parse(arrStartParam[2]);
