@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// One test a job of shared/JOBS.md, played as the host plays it.
+// One test for each thing a player can do, played as the host plays it.
 public class JobTests : SceneTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// The rules and branches the jobs rest on.
+// The rules and branches that the player's actions rest on.
 public class RuleTests : SceneTest
 {
     [Fact]
